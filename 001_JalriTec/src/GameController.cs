@@ -124,8 +124,8 @@ public class GameController : MonoBehaviour, EventListener
         AudioSourcesVolume();
         RegisterEvent();
         TriggerNeedEvents();
-        MyAdsManager.Instance.ShowAds(eMyAdsTypes.Interstitial, "intervalingame");
-        MyAdsManager.Instance.ShowAds(eMyAdsTypes.Banner, "banneringame");
+        MyAdsManager.Instance.ShowAds(eMyAdsTypes.INTERSTITIAL, "intervalingame");
+        MyAdsManager.Instance.ShowAds(eMyAdsTypes.BANNER, "banneringame");
 
 
     }
@@ -151,7 +151,7 @@ public class GameController : MonoBehaviour, EventListener
         ArchiveData.GetInstance().UseMoney(-reward);
 
         UnRegisterEvent();
-        MyAdsManager.Instance.HideAds(eMyAdsTypes.Banner);
+        MyAdsManager.Instance.HideAds(eMyAdsTypes.BANNER);
     }
 
     public void RegisterEvent()
@@ -557,9 +557,9 @@ public class GameController : MonoBehaviour, EventListener
         // Levels that are multiples of 3 use the full-screen placement, and the rest use the
         // interval one.
         if (GameConst.GetInstance().currentMapLevel % 3 == 0)
-            MyAdsManager.Instance.ShowAds(eMyAdsTypes.Interstitial, "fullscreenvideofinish");
+            MyAdsManager.Instance.ShowAds(eMyAdsTypes.INTERSTITIAL, "fullscreenvideofinish");
         else
-            MyAdsManager.Instance.ShowAds(eMyAdsTypes.Interstitial, "intervalfinish");
+            MyAdsManager.Instance.ShowAds(eMyAdsTypes.INTERSTITIAL, "intervalfinish");
         vp_GlobalEvent.Send("GameOver");
 
         vp_Utility.Activate(rt_Finish.gameObject, true);

@@ -1,0 +1,9 @@
+namespace JalriTec
+{
+    public enum TriggerTypes
+    {
+        None,
+        Jump,
+        Crouch
+    }
+}

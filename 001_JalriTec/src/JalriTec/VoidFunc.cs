@@ -1,0 +1,4 @@
+namespace JalriTec
+{
+    public delegate void VoidFunc();
+}

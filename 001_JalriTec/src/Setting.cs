@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The settings panel.
+/// </summary>
+public class Setting : MonoBehaviour
+{
+}
