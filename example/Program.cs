@@ -15,6 +15,7 @@ public static class Host
         var enemy = new GameObject("Enemy", typeof(NavMeshAgent), typeof(Health), typeof(ParagonAI.BaseScript)) { tag = "Enemy" };
         enemy.GetComponent<NavMeshAgent>().enabled = false;
         Resources.Add("Game/Enemy/Soldier", enemy);
+        Resources.Add("Game/SkyBox/Dusk", new Material());
 
         player = new GameObject("Player", typeof(vp_PlayerEventHandler)) { tag = "Player" }.GetComponent<vp_PlayerEventHandler>();
         player.Health.Value = 100;

@@ -7,8 +7,7 @@ using UnityEngine;
 public class LTEvent
 {
     public int id;
-    public object data;
-    public LTEvent(int id, object data) { this.id = id; this.data = data; }
+    public LTEvent(int id) { this.id = id; }
 }
 
 public class LTDescr
@@ -42,7 +41,7 @@ public static class LeanTween
     {
         Action<LTEvent> current;
         if (listeners.TryGetValue(eventId, out current) && current != null)
-            current(new LTEvent(eventId, null));
+            current(new LTEvent(eventId));
     }
 
     public static LTDescr textColor(RectTransform rectTransform, Color to, float time)

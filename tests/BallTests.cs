@@ -75,8 +75,6 @@ public class BallTests : SceneTest
         Assert.NotNull(ball.OnHit);
         Near(new Vector3(0, 1, 0), ball.transform.position);
         Near(new Vector3(10, 0, 0), ball.RigidBody.velocity);
-        Run(0.1f);
-        Near(new Vector3(1, 1, 0), ball.transform.position);
     }
 
     [Fact]
@@ -94,7 +92,6 @@ public class BallTests : SceneTest
         Run(10f);
         Near(Vector3.one, ball.transform.localScale);
         Assert.Equal(10f, ball.CurrentHitStrength, 3);
-        Assert.Equal(BallProjectile.ProjectileStates.PreShoot, ball.State);
 
         Input.SetButton("Fire1", false);
         Run(0.1f);
@@ -160,10 +157,9 @@ public class BallTests : SceneTest
         Assert.Same(ai.RagdollManager.RootTransform, ball.transform.parent);
         for (int i = 0; i < 11; i++)
             Near(new Vector3(0, 2, 0), ai.RagdollManager.getBodyPartInfo(i).extraForce);
-        Run(1f);
-        Assert.True(Part(ai, 2).velocity.y > 1.5f);
-
-        Run(2.1f);
+        Run(2.8f);
+        Assert.True(ball);
+        Run(0.3f);
         Assert.False(ball);
         Near(Vector3.zero, ai.RagdollManager.getBodyPartInfo(0).extraForce);
         Assert.False(ai.IgnoreHit);

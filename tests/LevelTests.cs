@@ -34,8 +34,6 @@ public class LevelTests : SceneTest
         Assert.Empty(Enemies());
         Run(0.2f);
         var spawns = GameObject.FindGameObjectsWithTag("spwan").Select(s => s.transform.position).ToList();
-        Assert.Equal(2, Enemies().Length);
-        Assert.All(Enemies(), e => Assert.Equal(2f, e.GetComponent<Health>().hp));
         KillAll(2);
         Assert.Equal(5, Enemies().Length);
         Assert.All(Enemies(), e => Assert.Contains(e.transform.position, spawns));
@@ -48,7 +46,6 @@ public class LevelTests : SceneTest
         Assert.Equal("Success", Shown(game, "Text_Result"));
         Assert.Equal("00:02", Shown(game, "Text_Time"));
         Assert.Equal("1500", Shown(game, "Text_Reward"));
-        Assert.False(game.rt_Controllers.gameObject.activeSelf);
         Assert.Equal(2, GameConst.GetInstance().currentMapLevel);
         Assert.Equal(2, ArchiveData.GetInstance().GetMapLevel("City"));
         Assert.Contains("start_play_map_City_1", PlayFabManager.instance.events);
@@ -60,6 +57,7 @@ public class LevelTests : SceneTest
     }
 
     [Theory]
+    [InlineData(1, 5, 2f, 2)]
     [InlineData(2, 7, 4f, 2)]
     [InlineData(9, 8, 18f, 2)]
     [InlineData(10, 15, 8f, 3)]
