@@ -94,7 +94,7 @@ public static class Host
             Engine.Frame(0.1f);
             if (frame % 5 == 0)
                 Shoot(1f);
-            if ((int)(frame / 10) > second)
+            if (frame / 10 > second)
             {
                 second = frame / 10;
                 Console.WriteLine("{0,3}s  enemies {1}  hp {2}  ammo {3}  clock {4}  level {5}", second,
