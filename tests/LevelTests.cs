@@ -60,7 +60,7 @@ public class LevelTests : SceneTest
     [InlineData(1, 5, 2f, 2)]
     [InlineData(2, 7, 4f, 2)]
     [InlineData(9, 8, 18f, 2)]
-    [InlineData(10, 15, 8f, 3)]
+    [InlineData(10, 15, 28f, 3)]
     public void LevelSetsEnemyCountHealthAndWave(int level, int count, float health, int wave)
     {
         StartLevel(level);

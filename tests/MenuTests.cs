@@ -136,7 +136,8 @@ public class MenuTests : SceneTest
         ads.SetCallback(record);
         ads.OnAdsCompleted("video");
         ads.OnAdsRejected("2");
-        Assert.Equal("INTERSTITIAL False", results.Last());
+        ads.OnAdsCompleted("1");
+        Assert.Equal("VIDEO True", results.Last());
         Assert.Equal(3, results.Count);
     }
 

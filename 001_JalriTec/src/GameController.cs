@@ -234,10 +234,9 @@ public class GameController : MonoBehaviour, EventListener
         }
 
 
-        // Integer division: every full ten levels adds 8 HP and each level within the ten adds 2.
-        // Level 1 gives 2, level 9 gives 18, level 10 gives 8, level 23 gives 22, so health drops
-        // at each multiple of ten.
-        enemyHealth = 8 * (level / 10) + (level % 10) * 2;
+        // Each level adds 2 HP and every full ten levels adds 8 more: level 1 gives 2, level 9
+        // gives 18, level 10 gives 28.
+        enemyHealth = 8 * (level / 10) + level * 2;
 
         timeLeft = totalGameTime;
         SetGameStatu(GameStatu.INGAME);
@@ -355,17 +354,17 @@ public class GameController : MonoBehaviour, EventListener
     /// <param name="obj"></param>
     private void OnGamePause(LTEvent obj)
     {
-        // The pause event toggles, so each event flips between PAUSED and INGAME, and the pause
-        // panel follows the new state.
+        // The pause event toggles, so each event flips between PAUSED and INGAME while the level
+        // is in play, and the pause panel follows the new state.
         vp_TimeUtility.Paused = !vp_TimeUtility.Paused;
 
         vp_Utility.Activate(this.rt_Pause.gameObject, vp_TimeUtility.Paused);
 
-        if (vp_TimeUtility.Paused)
+        if (vp_TimeUtility.Paused && curStatu == GameStatu.INGAME)
         {
             SetGameStatu(GameStatu.PAUSED);
         }
-        else
+        else if (!vp_TimeUtility.Paused && curStatu == GameStatu.PAUSED)
         {
             SetGameStatu(GameStatu.INGAME);
         }

@@ -162,12 +162,12 @@ namespace UnityEngine.UI
         }
 
         /// <summary>
-        /// Only one callback waits at a time: it is cleared after its first result, so later
-        /// results are logged and dropped until SetCallback is called again.
+        /// Only one callback waits at a time, for a rewarded video: it is cleared after its first
+        /// video result, and other results are logged and dropped.
         /// </summary>
         public void OnAdsResult(eMyAdsTypes adsType, bool result)
         {
-            if (callback != null)
+            if (callback != null && adsType == eMyAdsTypes.VIDEO)
             {
                 callback(adsType, result);
                 // Cleared after the call, so a callback that sets a new callback from inside
