@@ -166,9 +166,7 @@ public class GameController : MonoBehaviour, EventListener
 
     private void AudioSourcesVolume()
     {
-        var volume = AudioManager.instance.GetSourcesVolume();
-
-        audioSource.volume = volume;
+        audioSource.volume = AudioManager.instance.GetSourcesVolume();
     }
 
     public void UnRegisterEvent()
@@ -562,7 +560,7 @@ public class GameController : MonoBehaviour, EventListener
         vp_GlobalEvent.Send("GameOver");
 
         vp_Utility.Activate(rt_Finish.gameObject, true);
-        vp_Utility.Activate(rt_Pause.gameObject, false); ;
+        vp_Utility.Activate(rt_Pause.gameObject, false);
         vp_Utility.Activate(rt_Controllers.gameObject, false);
 
         rt_Finish.GetComponent<UIFinish>().SetGameEndValue(success, totalGameTime - timeLeft);

@@ -9,7 +9,7 @@ namespace JalriTec
 		#region Ball Action
 		static public void Setup(HarpoonBallProjectile ball)
 		{
-			ball.OnHit = (VoidFunc)(() =>
+			ball.OnHit = () =>
 			{
 				if (ball.HitInfo.hitObject)
 				{
@@ -55,13 +55,13 @@ namespace JalriTec
 					// animation starts.
 					ragdollUser.IgnoreHit = true;
 					rman.RagdollEventTime = 3.0f;
-					rman.OnTimeEnd = (VoidFunc)(() =>
+					rman.OnTimeEnd = () =>
 					{
 						rman.BlendToMecanim();
 						ragdollUser.IgnoreHit = false;
-					});
+					};
 				}
-			});
+			};
 		}
 		void OnCollisionEnter(Collision _collision)
 		{

@@ -35,7 +35,7 @@ namespace JalriTec
 
 		static public void Setup(InflatableBall ball)
         {
-			ball.OnHit = (VoidFunc)(() =>
+			ball.OnHit = () =>
 			{
 				if (ball.HitInfo.hitObject)
 				{
@@ -57,7 +57,7 @@ namespace JalriTec
 					// Plays only a hit reaction and never starts a ragdoll.
 					rman.StartHitReaction(ball.HitInfo.bodyPartIndices, hitStrength);
 				}
-			});
+			};
 		}
         #endregion
     }

@@ -9,7 +9,7 @@ namespace JalriTec
 		#region Projectile Action
 		static public void Setup(SoapBallProjectile ball)
 		{
-			ball.OnHit = (VoidFunc)(() =>
+			ball.OnHit = () =>
 			{
 				if (ball.HitInfo.hitObject)
 				{
@@ -65,7 +65,7 @@ namespace JalriTec
 					ragdollUser.IgnoreHit = true;
 					rman.RagdollEventTime = 3.0f;
 
-					rman.OnTimeEnd = (VoidFunc)delegate()
+					rman.OnTimeEnd = delegate()
 					{
 						// Lift must be cleared before the ragdoll is restarted with no force, so
 						// the body falls.
@@ -79,15 +79,15 @@ namespace JalriTec
 
 						// A second timer ends the fall by blending back to animation.
 						rman.RagdollEventTime = 5.0f;
-						rman.OnTimeEnd = (VoidFunc)(()=>
+						rman.OnTimeEnd = ()=>
                         {
                             rman.BlendToMecanim();
-                        });
+                        };
 						// Cleared as the fall begins, so hits can land while the character drops.
 						ragdollUser.IgnoreHit = false;
 					};
 				}
-			});
+			};
 		}
         #endregion
     }

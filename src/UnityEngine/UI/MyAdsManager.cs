@@ -45,11 +45,9 @@ namespace UnityEngine.UI
             }
             else
             {
-
-                int test;
                 // Lines with ":" or "/", or pure numbers, are skipped for logging; only other
                 // untranslated texts are logged, and only when that preference is above zero.
-                if(!text.text.Contains(":") && !text.text.Contains("/") && !int.TryParse(text.text, out test))
+                if(!text.text.Contains(":") && !text.text.Contains("/") && !int.TryParse(text.text, out _))
                 {
                     if (PlayerPrefs.GetInt("xxx", 0) > 0)
                     {
