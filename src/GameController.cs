@@ -68,13 +68,13 @@ public class GameController : MonoBehaviour, EventListener
     protected int enemyGenerated;
     //每個敵人獲得的獎勵
     public int rewardPerEnemy = 300;
-    protected Dictionary<Transform, int> unusedT;
+    protected Dictionary<Transform, int> spawnPointUses;
 
     protected int reward;
 
 
     protected float enemyHealth = 10;
-    private int eachPerEnemy = 3;
+    private int enemiesPerWave = 3;
     private int alreadySpawnEnemyCount = 0;
     private int livePeople = 0;
 
@@ -201,10 +201,10 @@ public class GameController : MonoBehaviour, EventListener
                 enemiesSpwanPosition.Add(go[i].transform);
         }
 
-        unusedT = new Dictionary<Transform, int>();
+        spawnPointUses = new Dictionary<Transform, int>();
         foreach (var item in enemiesSpwanPosition)
         {
-            unusedT.Add(item, 0);
+            spawnPointUses.Add(item, 0);
         }
 
         SetGameStatu(GameStatu.INIT);
@@ -247,7 +247,7 @@ public class GameController : MonoBehaviour, EventListener
         // whatever the configured maximum is.
         if (level < 10)
         {
-            eachPerEnemy = 2;
+            enemiesPerWave = 2;
             enemiesCount = enemiesCount > 8 ? 8 : enemiesCount;
         }
 
@@ -273,11 +273,11 @@ public class GameController : MonoBehaviour, EventListener
     ///</summary>
     private void ChangeSkyBox()
     {
-        var are = ResourceManager.GetInstance().SkyBoxList;
-        if (are.Count > 0)
+        var skyBoxes = ResourceManager.GetInstance().SkyBoxList;
+        if (skyBoxes.Count > 0)
         {
-            int i = UnityEngine.Random.Range(0, are.Count);
-            RenderSettings.skybox = are[i];
+            int i = UnityEngine.Random.Range(0, skyBoxes.Count);
+            RenderSettings.skybox = skyBoxes[i];
         }
     }
 
@@ -290,12 +290,12 @@ public class GameController : MonoBehaviour, EventListener
         PlayFabManager.instance.TriggerCustomEvent(Analytics.watchRewardVideoAds + "_Settlement");
         if (AdIronSourcesManager.instance.IsRewardVideoLoaded())
         {
-            //播vedio
-            AdIronSourcesManager.instance.ShowRewardVideoArgument(OnVedioComplete, "videodouble");
+            //播video
+            AdIronSourcesManager.instance.ShowRewardVideoArgument(OnVideoComplete, "videodouble");
         }
     }
 
-    protected void OnVedioComplete(bool complete)
+    protected void OnVideoComplete(bool complete)
     {
 
         //如果看了廣告
@@ -337,8 +337,8 @@ public class GameController : MonoBehaviour, EventListener
         LivePeople -= 1;
 
         // Refills the wave only while unspawned enemies remain; SpawnEnemy tops it back up to
-        // eachPerEnemy.
-        if (LivePeople < eachPerEnemy && alreadySpawnEnemyCount < enemiesCount)
+        // enemiesPerWave.
+        if (LivePeople < enemiesPerWave && alreadySpawnEnemyCount < enemiesCount)
         {
             SpawnEnemy();
         }
@@ -396,46 +396,47 @@ public class GameController : MonoBehaviour, EventListener
     /// </summary>
     void SpawnEnemy()
     {
-        int hv = 1;
+        int useLimit = 1;
 
         int restCount = enemiesCount - alreadySpawnEnemyCount;
-        int inAreaRestCount = eachPerEnemy - livePeople;
+        int inAreaRestCount = enemiesPerWave - livePeople;
         // When fewer enemies remain unspawned than one wave holds, spawn only what remains, capped
-        // by free slots in the wave; otherwise fill the wave back up to eachPerEnemy live enemies.
-        // Example: eachPerEnemy 3, 2 left to spawn, 1 alive gives min(2, 2) = 2.
-        int curSpwanCount = (restCount / eachPerEnemy < 1) ? (restCount <= 0 ? 0 : (inAreaRestCount < restCount ? inAreaRestCount : restCount)) : inAreaRestCount;
+        // by free slots in the wave; otherwise fill the wave back up to enemiesPerWave live
+        // enemies.
+        // Example: enemiesPerWave 3, 2 left to spawn, 1 alive gives min(2, 2) = 2.
+        int curSpawnCount = (restCount / enemiesPerWave < 1) ? (restCount <= 0 ? 0 : (inAreaRestCount < restCount ? inAreaRestCount : restCount)) : inAreaRestCount;
 
         // A negative count can arise when more enemies are alive than a wave holds, so it is
         // clamped to zero and the loop spawns nothing.
-        curSpwanCount = curSpwanCount <= 0 ? 0 : curSpwanCount;
+        curSpawnCount = curSpawnCount <= 0 ? 0 : curSpawnCount;
 
-        for (int i = 0; i < curSpwanCount; i++)
+        for (int i = 0; i < curSpawnCount; i++)
         {
             //position
-            int spwanPosIndex = UnityEngine.Random.Range(0, enemiesSpwanPosition.Count);
-            Transform spwanTransform = null;
+            int spawnPosIndex = UnityEngine.Random.Range(0, enemiesSpwanPosition.Count);
+            Transform spawnTransform = null;
             int resetIndex = 0;
             // Walks the spawn points from a random start and takes the first one used fewer than
-            // hv times; after each full lap without a hit hv rises by one, so points are reused
-            // evenly before any gets a third enemy.
+            // useLimit times; after each full lap without a hit useLimit rises by one, so points
+            // are reused evenly before any gets a third enemy.
             while (true)
             {
-                // This lookup needs every spawn point to be a key in unusedT, which Start fills
-                // from the same list.
-                if (unusedT[enemiesSpwanPosition[spwanPosIndex]] < hv)
+                // This lookup needs every spawn point to be a key in spawnPointUses, which Start
+                // fills from the same list.
+                if (spawnPointUses[enemiesSpwanPosition[spawnPosIndex]] < useLimit)
                 {
-                    spwanTransform = enemiesSpwanPosition[spwanPosIndex];
+                    spawnTransform = enemiesSpwanPosition[spawnPosIndex];
                     break;
                 }
                 else
                 {
                     resetIndex++;
-                    spwanPosIndex++;
-                    if (spwanPosIndex >= enemiesSpwanPosition.Count)
-                        spwanPosIndex -= enemiesSpwanPosition.Count;
+                    spawnPosIndex++;
+                    if (spawnPosIndex >= enemiesSpwanPosition.Count)
+                        spawnPosIndex -= enemiesSpwanPosition.Count;
 
                     if ((resetIndex % enemiesSpwanPosition.Count) == 0)
-                        hv++;
+                        useLimit++;
                 }
                 // Caps the search at 1000 steps; if it ends here spawnTransform is still null and
                 // the position read below needs a non-null transform.
@@ -444,7 +445,7 @@ public class GameController : MonoBehaviour, EventListener
             }
             int enemyIndex = UnityEngine.Random.Range(0, enemiesObjects.Length);
             var go = Instantiate(enemiesObjects[enemyIndex]);
-            go.transform.position = spwanTransform.position;
+            go.transform.position = spawnTransform.position;
             var tNav = go.GetComponent<UnityEngine.AI.NavMeshAgent>();
             tNav.enabled = true;
             go.GetComponent<Health>().SetHP(enemyHealth);
@@ -455,11 +456,11 @@ public class GameController : MonoBehaviour, EventListener
 
             enemyGenerated++;
 
-            unusedT[spwanTransform] += 1;
+            spawnPointUses[spawnTransform] += 1;
         }
 
-        LivePeople += curSpwanCount;
-        alreadySpawnEnemyCount += curSpwanCount;
+        LivePeople += curSpawnCount;
+        alreadySpawnEnemyCount += curSpawnCount;
 
     }
 
@@ -572,12 +573,12 @@ public class GameController : MonoBehaviour, EventListener
         if (success)
         {
 
-            var cLv = GameConst.GetInstance().currentMapLevel + 1;
+            var nextLevel = GameConst.GetInstance().currentMapLevel + 1;
 
 
             // Progress cannot go past the last level of the map, and the saved level is only
             // raised, never lowered, when an earlier level is replayed.
-            GameConst.GetInstance().currentMapLevel = cLv > GameConfig.eachMapLevelCount ? GameConfig.eachMapLevelCount : cLv;
+            GameConst.GetInstance().currentMapLevel = nextLevel > GameConfig.eachMapLevelCount ? GameConfig.eachMapLevelCount : nextLevel;
             if (GameConst.GetInstance().currentMapLevel > ArchiveData.GetInstance().GetMapLevel(GameConst.GetInstance().currentMapName))
             {
                 ArchiveData.GetInstance().SetMapLevel(GameConst.GetInstance().currentMapName, GameConst.GetInstance().currentMapLevel);

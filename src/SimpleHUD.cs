@@ -24,12 +24,12 @@ public class SimpleHUD : MonoBehaviour
     protected LTDescr timeWarningEvent;
 
     Image _img_HurtSelf;
-    float _middleHurtTime;
+    float _hurtTimeLeft;
     bool _isShowHurtImage;
     float _hurtShowTime = 0.5f;
     Setting settingObj;
     Button settingBtn;
-    Button _butBtn;
+    Button _shopBtn;
     DOTweenAnimation _headShoot;
     Image _moreGameIcon;
     bool _isPromotionIconPlayedForward = false;
@@ -44,11 +44,11 @@ public class SimpleHUD : MonoBehaviour
         settingBtn = GameUtility.FindDeepChild<Button>(gameObject, "Button_Set");
         _headShoot = GameUtility.FindDeepChild<DOTweenAnimation>(gameObject, "HeadShoot");
         _moreGameIcon = GameUtility.FindDeepChild<Image>(gameObject, "AdsPromotionIcon_parent");
-        _butBtn = GameUtility.FindDeepChild<Button>(gameObject, "Button_GameShop");
+        _shopBtn = GameUtility.FindDeepChild<Button>(gameObject, "Button_GameShop");
         // The settings panel starts hidden. Only the settings button makes it active again.
         settingObj.gameObject.SetActive(false);
         _headShoot.gameObject.SetActive(false);
-        EventTriggerListener.OnClickAddListener(_butBtn, () => {
+        EventTriggerListener.OnClickAddListener(_shopBtn, () => {
             // GameManager may not exist, so the shop click does nothing until it does.
             if (GameManager.Instance != null)
             {
@@ -81,7 +81,7 @@ public class SimpleHUD : MonoBehaviour
     public void ShowHurtImage()
     {
         _img_HurtSelf.gameObject.SetActive(true);
-        _middleHurtTime = _hurtShowTime;
+        _hurtTimeLeft = _hurtShowTime;
         _isShowHurtImage = true;
     }
 
@@ -113,12 +113,12 @@ public class SimpleHUD : MonoBehaviour
         {
             // The check comes before the decrement, so hiding happens on the frame after the timer
             // passes zero. The image stays up about 0.5 s plus one frame.
-            if (_middleHurtTime <= 0)
+            if (_hurtTimeLeft <= 0)
             {
                 _isShowHurtImage = false;
                 _img_HurtSelf.gameObject.SetActive(false);
             }
-            _middleHurtTime -= Time.deltaTime;
+            _hurtTimeLeft -= Time.deltaTime;
         }
 
 

@@ -38,12 +38,12 @@ namespace JalriTec
 					Vector3 bound = ragdollUser.Bound.size;
 					// Ball scale is the largest bound axis. For example, size (0.5, 1.8, 0.4)
 					// gives 1.8 on every axis.
-					float used = bound.x;
-					if (bound.y > used)
-						used = bound.y;
-					if (bound.z > used)
-						used = bound.z;
-					ball.transform.localScale = new Vector3(used, used, used);
+					float largest = bound.x;
+					if (bound.y > largest)
+						largest = bound.y;
+					if (bound.z > largest)
+						largest = bound.z;
+					ball.transform.localScale = new Vector3(largest, largest, largest);
 					
 					ball.RigidBody.isKinematic = true;
 					ball.SphereCollider.isTrigger = true;
