@@ -268,7 +268,7 @@ public class GameController : MonoBehaviour, EventListener
         }
     }
 
-    /// <summary
+    /// <summary>
     /// Random pick skybox ¬.¬
     ///</summary>
     private void ChangeSkyBox()
